@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class Misc : MonoBehaviour
@@ -55,7 +54,7 @@ public class Misc : MonoBehaviour
     private bool sendlove = true;
     private GameObject speech2;
     private bool leaving;
-    private bool canShoot;
+    public bool canShoot;
     public GameObject leaveScene;
     public GameObject bedtrigger;
 
