@@ -10,7 +10,7 @@ public class House
     public const float frameLength = 0.02f;
     public readonly GameObject player;
     public readonly Misc misc;
-    public readonly GameObject cookingThing;
+    private readonly GameObject cookingThing;
     private readonly GameObject jail;
     private readonly GameObject leaveScene;
     private readonly GameObject oralcut;
@@ -198,7 +198,7 @@ public class House
     /// One frame. CookingThing's animation, the one that a job rests on: while it plays, its x sweeps
     /// from 0 to 1 each second and starts over; Stop freezes it.
     /// </summary>
-    public void Step(string button, KeyCode key)
+    private void Step(string button, KeyCode key)
     {
         if (cookingThing.GetComponent<Animation>().isPlaying)
         {

@@ -30,7 +30,7 @@ namespace UnityEngine
         }
 
         /// <summary>Runs one frame of that length, with that button or key pressed in it.</summary>
-        public static void Frame(float deltaTime, string button = null, KeyCode key = KeyCode.None)
+        public static void Frame(float deltaTime, string button, KeyCode key)
         {
             frame++;
             now += deltaTime;
@@ -223,7 +223,6 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
         public Rigidbody rigidbody => GetComponent<Rigidbody>();
-        public Light light => GetComponent<Light>();
         public Renderer renderer => GetComponent<Renderer>();
         public AudioSource audio => GetComponent<AudioSource>();
         public GUITexture guiTexture => GetComponent<GUITexture>();
