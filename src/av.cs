@@ -9,7 +9,7 @@ using UnityEngine;
 public class av : MonoBehaviour
 {
     public bool shakeNow;
-    public float shakeAmount = 0.1f;
+    public float shakeAmount = 0.5f;
     private float shakeEnd;
     private Vector3 rest;
 

@@ -98,26 +98,26 @@ namespace UnityEngine
         static void Touch()
         {
             var colliders = Live<Collider>();
-            var now = new HashSet<(Collider, Collider)>();
+            var overlapping = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < colliders.Count; i++)
             {
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
                     if (colliders[i].Overlaps(colliders[j]))
-                        now.Add((colliders[i], colliders[j]));
+                        overlapping.Add((colliders[i], colliders[j]));
                 }
             }
             foreach (var pair in touching)
             {
-                if (!now.Contains(pair) && colliders.Contains(pair.Item1) && colliders.Contains(pair.Item2))
+                if (!overlapping.Contains(pair) && colliders.Contains(pair.Item1) && colliders.Contains(pair.Item2))
                     Tell(pair, "OnTriggerExit");
             }
-            foreach (var pair in now)
+            foreach (var pair in overlapping)
             {
                 if (!touching.Contains(pair))
                     Tell(pair, "OnTriggerEnter");
             }
-            touching = now;
+            touching = overlapping;
         }
 
         static void Tell((Collider, Collider) pair, string message)
