@@ -37,11 +37,11 @@ public class Misc : MonoBehaviour
     private bool clothes;
     private float points;
     private int hunger = 100;
-    private int tempD = 100;
+    private int hungerCeiling = 100;
     private bool lo = true;
-    private int t = 1;
+    private int grade = 1;
     private GameObject cookthing;
-    private bool tmmp = true;
+    private bool gradeLocked = true;
     private GameObject plate;
     private bool gun;
     private bool canlove = true;
@@ -101,46 +101,46 @@ public class Misc : MonoBehaviour
             leaveScene.SetActiveRecursively(true);
             UnityEngine.Object.Destroy(gameObject);
         }
-        // tempD is the ceiling for hunger, so food and drink can never lift the meter back above
+        // hungerCeiling caps hunger, so food and drink can never lift the meter back above
         // the last threshold that was crossed. It starts at 100; each outburst drops it by one
         // below the threshold.
-        hunger = Mathf.Clamp(hunger, 0, tempD);
+        hunger = Mathf.Clamp(hunger, 0, hungerCeiling);
         hungertext.text = String.Concat(String.Concat("Hunger: ", hunger), "%");
-        // Each threshold fires only once. Setting both hunger and tempD one below it means the
+        // Each threshold fires only once. Setting both hunger and hungerCeiling one below it means the
         // equality can't match again. Meals can't raise hunger back to it either, because the
-        // clamp above holds it under tempD.
+        // clamp above holds it under hungerCeiling.
         if (hunger == 75)
         {
-            tempD = 74;
+            hungerCeiling = 74;
             hunger = 74;
             StartCoroutine_Auto(doHungercut());
         }
         if (hunger == 50)
         {
-            tempD = 49;
+            hungerCeiling = 49;
             hunger = 49;
             StartCoroutine_Auto(doHungercut());
         }
         if (hunger == 25)
         {
-            tempD = 24;
+            hungerCeiling = 24;
             hunger = 24;
             StartCoroutine_Auto(doHungercut());
         }
-        // Once hunger reaches 0, tempD is pinned to 0, so the clamp keeps hunger at 0 for the rest
+        // Once hunger reaches 0, hungerCeiling is pinned to 0, so the clamp keeps hunger at 0 for the rest
         // of the scene and eating no longer helps.
         if (hunger == 0)
         {
             hungertext.text = string.Empty;
-            tempD = 0;
+            hungerCeiling = 0;
         }
-        // tmmp is false only during the cooking loop. Pressing Use then freezes the looping
-        // CookingThing animation, and its x position becomes the meal grade t. For example, x =
+        // gradeLocked is false only during the cooking loop. Pressing Use then freezes the looping
+        // CookingThing animation, and its x position becomes the meal's grade. For example, x =
         // 0.5 gives round(0.5 * 100 / 10) = 5, which is the "not bad" reply in dropFood.
-        if (!tmmp && Input.GetButtonDown("Use"))
+        if (!gradeLocked && Input.GetButtonDown("Use"))
         {
             cookthing.transform.GetComponent<Animation>().Stop();
-            t = checked((int)Mathf.Round(cookthing.gameObject.transform.position.x * 100 / 10));
+            grade = checked((int)Mathf.Round(cookthing.gameObject.transform.position.x * 100 / 10));
         }
         // Every chore coroutine sets busy, so the player can't walk away while it runs.
         if (busy)
@@ -410,8 +410,8 @@ public class Misc : MonoBehaviour
     }
 
     /// <summary>
-    /// tmmp is cleared after the first half-beat, and from then until the loop ends Use can stop
-    /// the indicator and set t. If it is never pressed, t keeps its last value, starting at 1.
+    /// gradeLocked is cleared after the first half-beat, and from then until the loop ends Use can stop
+    /// the indicator and set grade. If it is never pressed, grade keeps its last value, starting at 1.
     /// </summary>
     public virtual IEnumerator cooking()
     {
@@ -451,7 +451,7 @@ public class Misc : MonoBehaviour
             Vector3 gm;
             arms[1].localEulerAngles = gm = @as;
             yield return new WaitForSeconds(0.5f);
-            tmmp = false;
+            gradeLocked = false;
             int gn;
             int by = gn = 60;
             Vector3 go;
@@ -470,9 +470,9 @@ public class Misc : MonoBehaviour
             arms[1].localEulerAngles = gu = ga;
             yield return new WaitForSeconds(0.5f);
         }
-        // tmmp is restored before the plate is shown, so a later Use press no longer changes the
+        // gradeLocked is restored before the plate is shown, so a later Use press no longer changes the
         // grade.
-        tmmp = true;
+        gradeLocked = true;
         stovecam.enabled = false;
         maincam.enabled = true;
         i = 0;
@@ -627,7 +627,7 @@ public class Misc : MonoBehaviour
     }
 
     /// <summary>
-    /// The reply depends on t. Grades 2, 9 and above, and 0 or below, keep "om nom nom". Only grade
+    /// The reply depends on grade. Grades 2, 9 and above, and 0 or below, keep "om nom nom". Only grade
     /// 5 earns the extra 10 points, added to the usual 10.
     /// </summary>
     public virtual IEnumerator dropFood()
@@ -646,7 +646,7 @@ public class Misc : MonoBehaviour
         // plate2 stays visible for these 7 s, and eatHunger does not lower hunger while it is
         // active.
         yield return new WaitForSeconds((float)7);
-        int a = t;
+        int a = grade;
         if (a == 1)
             d = "god, you're fucking lazy";
         else if (a == 3)
@@ -666,7 +666,7 @@ public class Misc : MonoBehaviour
             d = "I've had better";
         RuntimeServices.SetProperty((object)speech.transform.GetComponent(typeof(TextMesh)), "text", (object)d);
         plate2.SetActiveRecursively(false);
-        // This raise may go over tempD; the clamp in Update pulls it back on the next frame.
+        // This raise may go over hungerCeiling; the clamp in Update pulls it back on the next frame.
         hunger = checked(hunger + 15);
         points += 10f;
         yield return new WaitForSeconds((float)5);
@@ -698,8 +698,8 @@ public class Misc : MonoBehaviour
     /// </summary>
     public virtual IEnumerator eatHunger()
     {
-        bool derp = true;
-        while (derp)
+        bool eating = true;
+        while (eating)
         {
             if (!plate2.active)
                 hunger = checked(hunger - 1);
@@ -709,7 +709,7 @@ public class Misc : MonoBehaviour
             if (hunger == 0)
             {
                 StartCoroutine_Auto(alwaysHunger());
-                derp = false;
+                eating = false;
             }
         }
     }
