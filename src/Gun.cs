@@ -16,9 +16,8 @@ public class FadeIcon : MonoBehaviour {
 	/// jumps to 0.5 when Fade begins.
 	/// </summary>
 	public virtual System.Collections.IEnumerator Start() {
-		var a = 0;
 		var d = guiTexture.color; // Set the texture to be fully transparent, to begin with.
-		d.a = (float)(a);
+		d.a = 0;
 		guiTexture.color = d;
 		yield return StartCoroutine_Auto(Fade(0.5f, 0f, fadeDuration));
 	}
@@ -37,9 +36,8 @@ public class FadeIcon : MonoBehaviour {
 			t += Time.deltaTime * speed;
 		}
 		// After the loop t may overshoot 1, so the final alpha is set explicitly to zero.
-		var x = 0;
 		var y = guiTexture.color;
-		y.a = (float)(x);
+		y.a = 0;
 		guiTexture.color = y;
 	}
 	public virtual void Main() {

@@ -70,8 +70,7 @@ public class Misc : MonoBehaviour
 
     public virtual void Update()
     {
-        bool x = true;
-        if (jail.active == x)
+        if (jail.active)
         {
             maincam.gameObject.active = false;
             UnityEngine.Object.Destroy(maincam.gameObject);
@@ -162,7 +161,7 @@ public class Misc : MonoBehaviour
         if (Input.GetKeyDown(KeyCode.F2))
             points += 100f;
         // The bed trigger appears once the score reaches 1000, but only while hunger is above 0.
-        if (points >= 1000 && sendlove == x && hunger > 0 && !bedtrigger.active)
+        if (points >= 1000 && sendlove && hunger > 0 && !bedtrigger.active)
             bedtrigger.active = true;
     }
 
@@ -173,7 +172,6 @@ public class Misc : MonoBehaviour
     /// </summary>
     public virtual void OnTriggerEnter(Collider other)
     {
-        bool ga = true;
         if (other.gameObject.tag == "Dishes" && !foodArm.active && canlove)
         {
             dishes = true;
@@ -226,29 +224,26 @@ public class Misc : MonoBehaviour
         }
         // Entering the Kill zone with the gun locks movement and turns the player to a fixed yaw.
         // Because canShoot is set, the hunger outburst coroutines skip their scenes.
-        if (other.gameObject.tag == "Kill" && gunArm.active == ga)
+        if (other.gameObject.tag == "Kill" && gunArm.active)
         {
             canShoot = true;
             busy = true;
-            int a = 109;
             Vector3 d = transform.localEulerAngles;
-            float x;
-            d.y = x = a;
-            Vector3 y;
-            transform.localEulerAngles = y = d;
+            d.y = 109;
+            transform.localEulerAngles = d;
             status.text = "[kill him]";
         }
         if (other.gameObject.tag == "Food")
             StartCoroutine_Auto(grabFood());
         // Both deliveries also require arms[1] to be inactive, which is the case only while a hand
         // prop replaces it.
-        if (other.gameObject.tag == "DropFood" && !arms[1].gameObject.active && !gunArm.active && foodArm.active == ga)
+        if (other.gameObject.tag == "DropFood" && !arms[1].gameObject.active && !gunArm.active && foodArm.active)
             StartCoroutine_Auto(dropFood());
-        if (other.gameObject.tag == "DropFood" && !arms[1].gameObject.active && !gunArm.active && beerArm.active == ga)
+        if (other.gameObject.tag == "DropFood" && !arms[1].gameObject.active && !gunArm.active && beerArm.active)
             StartCoroutine_Auto(dropBeer());
         if (other.gameObject.tag == "Husband" && canlove)
             status.text = "[kiss]";
-        if (other.gameObject.tag == "Bed" && points >= 1000 && sendlove == ga && hunger > 0)
+        if (other.gameObject.tag == "Bed" && points >= 1000 && sendlove && hunger > 0)
         {
             status.text = "[ask husband for a favor]";
             bed = true;

@@ -9,12 +9,9 @@ public class MoveFord : MonoBehaviour
 	/// </summary>
 	public virtual void Update()
 	{
-		float a = transform.position.x - 1 * Time.deltaTime;
 		Vector3 d = transform.position;
-		float x;
-		d.x = x = a;
-		Vector3 y;
-		transform.position = y = d;
+		d.x -= Time.deltaTime;
+		transform.position = d;
 	}
 
 	public virtual void Main()
