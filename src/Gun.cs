@@ -26,7 +26,7 @@ public class FadeIcon : MonoBehaviour {
 		// passing an int throws InvalidCastException. A time of zero gives infinite speed and the
 		// loop ends after one frame.
 		var speed = (1f / (float)(time));
-		var t = (float)(0);
+		var t = 0f;
 		while ((t < 1f)) {
 			var a = Mathf.Lerp((float)(startLevel), (float)(endLevel), t);
 			var d = guiTexture.color;
@@ -53,7 +53,7 @@ public class Gun : MonoBehaviour {
 	public virtual void Update() {
 		// Assumes the gun sits two levels below the object carrying Misc; a shallower hierarchy
 		// throws.
-		if (Input.GetButtonDown("Use") && ((Misc)(transform.parent.transform.parent.transform).GetComponent(typeof(Misc))).canShoot == true) {
+		if (Input.GetButtonDown("Use") && transform.parent.parent.GetComponent<Misc>().canShoot) {
 			StartCoroutine_Auto(shoot());
 		}
 	}
@@ -61,11 +61,11 @@ public class Gun : MonoBehaviour {
 		if (audio) {
 			audio.Play();
 		}
-		var misc = (Misc)(transform.parent.transform.parent.transform).GetComponent(typeof(Misc));
+		var misc = transform.parent.parent.GetComponent<Misc>();
 		misc.status.text = string.Empty;
 		var angles = transform.localEulerAngles;
 		// Tilts the gun to 90 for 0.1 seconds as recoil, then settles it at 80.
-		angles.z = (float)(90);
+		angles.z = 90;
 		transform.localEulerAngles = angles;
 		var shot = (Transform)Instantiate(bullet, barrel.position, Quaternion.identity);
 		shot.rigidbody.AddForce(barrel.forward * shootForce);
@@ -73,7 +73,7 @@ public class Gun : MonoBehaviour {
 		yield return new WaitForSeconds(0.1f);
 		barrel.gameObject.light.enabled = false;
 		angles = transform.localEulerAngles;
-		angles.z = (float)(80);
+		angles.z = 80;
 		transform.localEulerAngles = angles;
 		Destroy(shot.gameObject, 1);
 		var hit = default(RaycastHit);

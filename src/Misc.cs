@@ -384,7 +384,7 @@ public class Misc : MonoBehaviour
         canlove = false;
         // The Vignetting and SmoothFollow properties are set by name at runtime, so renaming those
         // fields breaks this code silently.
-        RuntimeServices.SetProperty((object)maincam.gameObject.transform.GetComponent(typeof(Vignetting)), "enabled", (object)true);
+        RuntimeServices.SetProperty(maincam.gameObject.transform.GetComponent(typeof(Vignetting)), "enabled", true);
         int x;
         int a = x = 60;
         Vector3 y;
@@ -400,8 +400,8 @@ public class Misc : MonoBehaviour
         gun = false;
         arms[1].gameObject.SetActiveRecursively(false);
         gunArm.SetActiveRecursively(true);
-        RuntimeServices.SetProperty((object)maincam.gameObject.transform.GetComponent(typeof(SmoothFollow)), "distance", (object)2);
-        RuntimeServices.SetProperty((object)maincam.gameObject.transform.GetComponent(typeof(SmoothFollow)), "height", (object)0.5f);
+        RuntimeServices.SetProperty(maincam.gameObject.transform.GetComponent(typeof(SmoothFollow)), "distance", 2);
+        RuntimeServices.SetProperty(maincam.gameObject.transform.GetComponent(typeof(SmoothFollow)), "height", 0.5f);
     }
 
     /// <summary>
@@ -484,7 +484,7 @@ public class Misc : MonoBehaviour
         bath = false;
         bathcam.enabled = true;
         maincam.enabled = false;
-        yield return new WaitForSeconds((float)6);
+        yield return new WaitForSeconds(6);
         bathcam.enabled = false;
         maincam.enabled = true;
         busy = false;
@@ -637,10 +637,10 @@ public class Misc : MonoBehaviour
         arms[1].gameObject.SetActiveRecursively(true);
         foodArm.SetActiveRecursively(false);
         GameObject speech = GameObject.Find("Speech");
-        RuntimeServices.SetProperty((object)speech.transform.GetComponent(typeof(TextMesh)), "text", (object)d);
+        RuntimeServices.SetProperty(speech.transform.GetComponent(typeof(TextMesh)), "text", d);
         // plate2 stays visible for these 7 s, and eatHunger does not lower hunger while it is
         // active.
-        yield return new WaitForSeconds((float)7);
+        yield return new WaitForSeconds(7);
         int a = grade;
         if (a == 1)
             d = "god, you're fucking lazy";
@@ -659,13 +659,13 @@ public class Misc : MonoBehaviour
             d = "are you trying to poison me?";
         else if (a == 8)
             d = "I've had better";
-        RuntimeServices.SetProperty((object)speech.transform.GetComponent(typeof(TextMesh)), "text", (object)d);
+        RuntimeServices.SetProperty(speech.transform.GetComponent(typeof(TextMesh)), "text", d);
         plate2.SetActiveRecursively(false);
         // This raise may go over hungerCeiling; the clamp in Update pulls it back on the next frame.
         hunger = checked(hunger + 15);
         points += 10f;
-        yield return new WaitForSeconds((float)5);
-        RuntimeServices.SetProperty((object)speech.transform.GetComponent(typeof(TextMesh)), "text", (object)string.Empty);
+        yield return new WaitForSeconds(5);
+        RuntimeServices.SetProperty(speech.transform.GetComponent(typeof(TextMesh)), "text", string.Empty);
     }
 
     public virtual IEnumerator dropBeer()
@@ -678,13 +678,13 @@ public class Misc : MonoBehaviour
         arms[1].gameObject.SetActiveRecursively(true);
         beerArm.SetActiveRecursively(false);
         GameObject speech = GameObject.Find("Speech");
-        RuntimeServices.SetProperty((object)speech.transform.GetComponent(typeof(TextMesh)), "text", (object)"took ya long enough");
+        RuntimeServices.SetProperty(speech.transform.GetComponent(typeof(TextMesh)), "text", "took ya long enough");
         hunger = checked(hunger + 5);
         points += 10f;
-        yield return new WaitForSeconds((float)3);
+        yield return new WaitForSeconds(3);
         secondAud.Play();
         beerProp.SetActiveRecursively(false);
-        RuntimeServices.SetProperty((object)speech.transform.GetComponent(typeof(TextMesh)), "text", (object)string.Empty);
+        RuntimeServices.SetProperty(speech.transform.GetComponent(typeof(TextMesh)), "text", string.Empty);
     }
 
     /// <summary>
@@ -718,14 +718,14 @@ public class Misc : MonoBehaviour
         if (!canShoot)
         {
             cutSpeech.text = "HURRY UP NEXT TIME";
-            RuntimeServices.SetProperty((object)GameObject.Find("CutsceneCamera").transform.GetComponent(typeof(Camera)), "enabled", (object)true);
-            RuntimeServices.SetProperty((object)GameObject.Find("CutsceneCamera").transform.GetComponent(typeof(av)), "shakeNow", (object)true);
+            RuntimeServices.SetProperty(GameObject.Find("CutsceneCamera").transform.GetComponent(typeof(Camera)), "enabled", true);
+            RuntimeServices.SetProperty(GameObject.Find("CutsceneCamera").transform.GetComponent(typeof(av)), "shakeNow", true);
             cutHus.transform.GetComponent<Animation>().Play();
             yield return new WaitForSeconds(0.5f);
-            RuntimeServices.SetProperty((object)GameObject.Find("CutsceneCamera").transform.GetComponent(typeof(BlurEffect)), "enabled", (object)true);
+            RuntimeServices.SetProperty(GameObject.Find("CutsceneCamera").transform.GetComponent(typeof(BlurEffect)), "enabled", true);
             yield return new WaitForSeconds(0.5f);
-            RuntimeServices.SetProperty((object)GameObject.Find("CutsceneCamera").transform.GetComponent(typeof(BlurEffect)), "enabled", (object)false);
-            RuntimeServices.SetProperty((object)GameObject.Find("CutsceneCamera").transform.GetComponent(typeof(Camera)), "enabled", (object)false);
+            RuntimeServices.SetProperty(GameObject.Find("CutsceneCamera").transform.GetComponent(typeof(BlurEffect)), "enabled", false);
+            RuntimeServices.SetProperty(GameObject.Find("CutsceneCamera").transform.GetComponent(typeof(Camera)), "enabled", false);
             points -= 30f;
             cutSpeech.text = string.Empty;
         }
@@ -744,20 +744,20 @@ public class Misc : MonoBehaviour
                 hunger = 0;
                 pissedoff = 2f;
                 cutSpeech.text = "YOU MADE ME DO THIS";
-                RuntimeServices.SetProperty((object)GameObject.Find("CutsceneCamera").transform.GetComponent(typeof(Camera)), "enabled", (object)true);
-                RuntimeServices.SetProperty((object)GameObject.Find("CutsceneCamera").transform.GetComponent(typeof(av)), "shakeNow", (object)true);
+                RuntimeServices.SetProperty(GameObject.Find("CutsceneCamera").transform.GetComponent(typeof(Camera)), "enabled", true);
+                RuntimeServices.SetProperty(GameObject.Find("CutsceneCamera").transform.GetComponent(typeof(av)), "shakeNow", true);
                 // Update turns the controller back on each frame unless busy is set, so this lock
                 // holds for at most one frame.
-                RuntimeServices.SetProperty((object)transform.GetComponent(typeof(ThirdPersonController)), "enabled", (object)false);
+                RuntimeServices.SetProperty(transform.GetComponent(typeof(ThirdPersonController)), "enabled", false);
                 cutHus.transform.GetComponent<Animation>().Play();
                 yield return new WaitForSeconds(0.5f);
-                RuntimeServices.SetProperty((object)GameObject.Find("CutsceneCamera").transform.GetComponent(typeof(BlurEffect)), "enabled", (object)true);
+                RuntimeServices.SetProperty(GameObject.Find("CutsceneCamera").transform.GetComponent(typeof(BlurEffect)), "enabled", true);
                 yield return new WaitForSeconds(0.5f);
-                RuntimeServices.SetProperty((object)GameObject.Find("CutsceneCamera").transform.GetComponent(typeof(BlurEffect)), "enabled", (object)false);
-                RuntimeServices.SetProperty((object)GameObject.Find("CutsceneCamera").transform.GetComponent(typeof(Camera)), "enabled", (object)false);
+                RuntimeServices.SetProperty(GameObject.Find("CutsceneCamera").transform.GetComponent(typeof(BlurEffect)), "enabled", false);
+                RuntimeServices.SetProperty(GameObject.Find("CutsceneCamera").transform.GetComponent(typeof(Camera)), "enabled", false);
                 cutSpeech.text = string.Empty;
                 points -= 100f;
-                yield return new WaitForSeconds((float)60);
+                yield return new WaitForSeconds(60);
             }
             else
                 yield return null;
